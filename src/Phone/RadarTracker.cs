@@ -77,7 +77,7 @@ namespace Radar
                 else
                     if (database.RadarTrackPoints.Count() > MaxTrackCount)
                     {
-                        database.RadarTrackPoints.DeleteAllOnSubmit(database.RadarTrackPoints.OrderByDescending(t => t.SetTime).Take(1000));
+                        database.RadarTrackPoints.DeleteAllOnSubmit(database.RadarTrackPoints.OrderBy(t => t.SetTime).Take(1000));
                         database.SubmitChanges();
                     }
             }

@@ -1,17 +1,8 @@
 using System.Device.Location;
 using System.Windows;
-using E7.Native;
-using GART.BindingUtils;
-using GART.UI;
-using Microsoft.Phone.Shell;
 using Radar.Localization.Resources;
 using Radar.Localization.Resources.DataObjects;
-using Radar.Localization.Resources.UserControls;
-using Radar.UserControls;
 using Radar.Utils;
-using Radar.ViewModels;
-using WP7Contrib.Communications.Compass;
-using WP7Contrib.View.Transitions.Animation.Scalar;
 
 namespace Radar.DataObjects
 {

@@ -445,13 +445,13 @@ namespace Radar
                     return;
                 }
 
-                if (_geoWatcher.Status == GeoPositionStatus.Ready)
+                if (_geoWatcher.Status == GeoPositionStatus.Disabled)
                 {
                     SetState(State.Disabled);
                     return;
                 }
 
-                if (_geoWatcher.Status == GeoPositionStatus.Disabled || _geoWatcher.Status == GeoPositionStatus.NoData)
+                if (_geoWatcher.Status == GeoPositionStatus.Initializing || _geoWatcher.Status == GeoPositionStatus.NoData)
                 {
                     SetState(State.Initializing);
                     return;

@@ -1,0 +1,76 @@
+// Stand-ins for the phone's dialogs, mail app and device properties (System.Windows.MessageBox,
+// Microsoft.Phone.Tasks.EmailComposeTask, Microsoft.Phone.Info.DeviceExtendedProperties on Windows Phone 8).
+// MessageBox answers the choice its caller set (the user's, in a test); EmailComposeTask.Show hands the
+// message on to EmailComposeTask.Shown, where the host reads it.
+using System;
+using System.Collections.Generic;
+
+namespace System.Windows
+{
+    public enum MessageBoxButton
+    {
+        OK,
+        OKCancel
+    }
+
+    public enum MessageBoxResult
+    {
+        None,
+        OK,
+        Cancel
+    }
+
+    public static class MessageBox
+    {
+        static MessageBox()
+        {
+            UserChoice = MessageBoxResult.OK;
+        }
+
+        /// <summary>
+        /// What the user answers to the next dialogs.
+        /// </summary>
+        public static MessageBoxResult UserChoice { get; set; }
+
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
+        {
+            Console.WriteLine("[{0}] {1}", caption, messageBoxText);
+            return button == MessageBoxButton.OK ? MessageBoxResult.OK : UserChoice;
+        }
+    }
+}
+
+namespace Microsoft.Phone.Tasks
+{
+    public class EmailComposeTask
+    {
+        public static readonly List<EmailComposeTask> Shown = new List<EmailComposeTask>();
+
+        public string To { get; set; }
+
+        public string Subject { get; set; }
+
+        public string Body { get; set; }
+
+        public void Show()
+        {
+            Shown.Add(this);
+        }
+    }
+}
+
+namespace Microsoft.Phone.Info
+{
+    public static class DeviceExtendedProperties
+    {
+        public static bool TryGetValue(string propertyName, out object propertyValue)
+        {
+            propertyValue = null;
+            if (propertyName == "DeviceName")
+                propertyValue = Environment.MachineName;
+            else if (propertyName == "DeviceFirmwareVersion")
+                propertyValue = Environment.OSVersion.VersionString;
+            return propertyValue != null;
+        }
+    }
+}
