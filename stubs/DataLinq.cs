@@ -29,7 +29,6 @@ namespace System.Data.Linq.Mapping
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class TableAttribute : Attribute
     {
-        public string Name { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
@@ -40,7 +39,6 @@ namespace System.Data.Linq.Mapping
             CanBeNull = true;
         }
 
-        public string Name { get; set; }
         public bool IsPrimaryKey { get; set; }
         public bool IsDbGenerated { get; set; }
         public AutoSync AutoSync { get; set; }
@@ -51,7 +49,7 @@ namespace System.Data.Linq.Mapping
 
 namespace System.Data.Linq
 {
-    public class DataContext : IDisposable
+    public class DataContext
     {
         private readonly string databaseFile;
         private readonly List<Type> tableTypes = new List<Type>();
@@ -164,10 +162,6 @@ namespace System.Data.Linq
             }
             inserts.Clear();
             deletes.Clear();
-        }
-
-        public void Dispose()
-        {
         }
 
         internal void InsertOnSubmit(object entity)
@@ -328,8 +322,7 @@ namespace System.Data.Linq
         private MetaTable(Type type)
         {
             Type = type;
-            var attribute = type.GetCustomAttribute<TableAttribute>();
-            Name = attribute != null && attribute.Name != null ? attribute.Name : type.Name;
+            Name = type.Name;
             Columns = type.GetProperties()
                 .Where(p => p.GetCustomAttribute<ColumnAttribute>() != null)
                 .Select(p => new MetaColumn(p, p.GetCustomAttribute<ColumnAttribute>()))
@@ -375,7 +368,7 @@ namespace System.Data.Linq
 
         public string Name
         {
-            get { return Attribute.Name ?? Property.Name; }
+            get { return Property.Name; }
         }
 
         public string Definition()

@@ -122,12 +122,9 @@ namespace System.Device.Location
 
         public GeoCoordinateWatcher(GeoPositionAccuracy desiredAccuracy)
         {
-            DesiredAccuracy = desiredAccuracy;
             Status = GeoPositionStatus.NoData;
             Position = new GeoPosition<GeoCoordinate>(DateTimeOffset.MinValue, GeoCoordinate.Unknown);
         }
-
-        public GeoPositionAccuracy DesiredAccuracy { get; private set; }
 
         public GeoPosition<GeoCoordinate> Position { get; private set; }
 

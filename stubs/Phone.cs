@@ -35,7 +35,7 @@ namespace System.Windows
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
         {
             Console.WriteLine("[{0}] {1}", caption, messageBoxText);
-            return button == MessageBoxButton.OK ? MessageBoxResult.OK : UserChoice;
+            return UserChoice;
         }
     }
 }
@@ -65,11 +65,7 @@ namespace Microsoft.Phone.Info
     {
         public static bool TryGetValue(string propertyName, out object propertyValue)
         {
-            propertyValue = null;
-            if (propertyName == "DeviceName")
-                propertyValue = Environment.MachineName;
-            else if (propertyName == "DeviceFirmwareVersion")
-                propertyValue = Environment.OSVersion.VersionString;
+            propertyValue = propertyName == "DeviceName" ? Environment.MachineName : null;
             return propertyValue != null;
         }
     }

@@ -1,9 +1,10 @@
 // Stand-ins for the phone's audio device (Microsoft.Xna.Framework on Windows Phone 8).
-// TitleContainer opens the app's content files beside the program; SoundEffect reads a WAV file,
+// TitleContainer opens the app's content files beside the program; SoundEffect reads a WAV stream,
 // and Play hands it on to SoundEffect.Played, where the host reads what was played.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 
 namespace Microsoft.Xna.Framework
 {
@@ -29,46 +30,15 @@ namespace Microsoft.Xna.Framework.Audio
     {
         public static readonly List<SoundEffect> Played = new List<SoundEffect>();
 
-        private SoundEffect(TimeSpan duration)
-        {
-            Duration = duration;
-        }
-
-        public TimeSpan Duration { get; private set; }
-
         /// <summary>
-        /// Reads a PCM WAV stream; anything else is refused as the phone refuses it.
+        /// Reads a WAV stream; anything else is refused as the phone refuses it.
         /// </summary>
         public static SoundEffect FromStream(Stream stream)
         {
-            var reader = new BinaryReader(stream);
-            if (new string(reader.ReadChars(4)) != "RIFF")
+            var header = new BinaryReader(stream).ReadBytes(12);
+            if (header.Length < 12 || Encoding.ASCII.GetString(header, 0, 4) != "RIFF" || Encoding.ASCII.GetString(header, 8, 4) != "WAVE")
                 throw new ArgumentException("Not a RIFF WAVE stream");
-            reader.ReadInt32();
-            if (new string(reader.ReadChars(4)) != "WAVE")
-                throw new ArgumentException("Not a RIFF WAVE stream");
-            int byteRate = 0;
-            while (stream.Position < stream.Length)
-            {
-                var chunk = new string(reader.ReadChars(4));
-                var size = reader.ReadInt32();
-                if (chunk == "fmt ")
-                {
-                    var format = reader.ReadBytes(size);
-                    byteRate = BitConverter.ToInt32(format, 8);
-                }
-                else if (chunk == "data")
-                {
-                    if (byteRate == 0)
-                        throw new ArgumentException("WAVE stream without a format");
-                    return new SoundEffect(TimeSpan.FromSeconds((double)size / byteRate));
-                }
-                else
-                {
-                    reader.ReadBytes(size);
-                }
-            }
-            throw new ArgumentException("WAVE stream without data");
+            return new SoundEffect();
         }
 
         public bool Play()
