@@ -8,6 +8,7 @@ using Microsoft.Phone.Controls;
 using Microsoft.Phone.Marketplace;
 using Microsoft.Phone.Shell;
 using Radar.DataObjects;
+using Radar.Properties;
 using Galvavo.Utils;
 
 namespace Radar
@@ -87,8 +88,8 @@ namespace Radar
             
             // Start detecting
             RadarSensors.Current.CompassMode = AppSettings.Current.UseCompassSetting
-                                                   ? RadarSensors.CompassType.Compass
-                                                   : RadarSensors.CompassType.Gps;
+                                                   ? RadarSensors.CompassType.Physical
+                                                   : RadarSensors.CompassType.Directional;
             RadarSensors.Current.Start(AppSettings.Current.EnableLocationServices,
                                        AppSettings.Current.UseCompassSetting);
 
@@ -106,8 +107,8 @@ namespace Radar
 
             // Start detecting
             RadarSensors.Current.CompassMode = AppSettings.Current.UseCompassSetting
-                                                   ? RadarSensors.CompassType.Compass
-                                                   : RadarSensors.CompassType.Gps;
+                                                   ? RadarSensors.CompassType.Physical
+                                                   : RadarSensors.CompassType.Directional;
             RadarSensors.Current.Start(AppSettings.Current.EnableLocationServices,
                                        AppSettings.Current.UseCompassSetting);
         }

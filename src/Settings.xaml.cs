@@ -50,8 +50,8 @@ namespace Radar
             AppSettings.Current.Save();
 
             RadarSensors.Current.CompassMode = AppSettings.Current.UseCompassSetting
-                                                   ? RadarSensors.CompassType.Compass
-                                                   : RadarSensors.CompassType.Gps;
+                                                   ? RadarSensors.CompassType.Physical
+                                                   : RadarSensors.CompassType.Directional;
 
 
             if (!AppSettings.Current.EnableLocationServices)

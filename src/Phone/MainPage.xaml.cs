@@ -49,6 +49,7 @@ namespace Radar
             Action action = () =>
             {
                 ProgressBar.Visibility = RadarSensors.Current.CurrentState != RadarSensors.State.Normal ? Visibility.Visible : Visibility.Collapsed;
+                App.Sounds.Play(Sounds.Notification);
             };
 
             Dispatcher.BeginInvoke(action);

@@ -24,7 +24,11 @@ namespace Radar.UserControls
 
     public partial class TargetManagementControl // logic part
     {
-        public ObservableCollection<RadarTarget> Targets { get; set; }
+        public ObservableCollection<RadarTarget> Targets
+        {
+            get { return (ObservableCollection<RadarTarget>) targetListBox.ItemsSource; }
+            set { targetListBox.ItemsSource = value; }
+        }
 
         // GUI Actions
         private void targetListBox_Tap(object sender, GestureEventArgs e)

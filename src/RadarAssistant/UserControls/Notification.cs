@@ -1,5 +1,3 @@
-using GART.BindingUtils;
-using GART.UI;
 using Microsoft.Phone.Controls;
 using System.Windows;
 using System.Windows.Controls;

@@ -5,7 +5,7 @@ using System.Windows.Data;
 using System.Windows.Media;
 using Radar.DataObjects;
 using Radar.Localization.Resources;
-using RadarSensors;
+using State = Radar.RadarSensors.State;
 
 namespace Radar.Utils
 {
@@ -20,7 +20,7 @@ namespace Radar.Utils
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var state = (bool)value;
-            return state ? State.Error : State.Normal;
+            return state ? State.Unknown : State.Normal;
         }
     }
 
