@@ -17,32 +17,20 @@ using Microsoft.Data.Sqlite;
 
 namespace System.Data.Linq.Mapping
 {
-    public enum AutoSync
-    {
-        Default,
-        Always,
-        Never,
-        OnInsert,
-        OnUpdate
-    }
+    public enum AutoSync { Default, Always, OnInsert }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class TableAttribute : Attribute
     {
     }
 
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Property)]
     public sealed class ColumnAttribute : Attribute
     {
-        public ColumnAttribute()
-        {
-            CanBeNull = true;
-        }
-
         public bool IsPrimaryKey { get; set; }
         public bool IsDbGenerated { get; set; }
         public AutoSync AutoSync { get; set; }
-        public bool CanBeNull { get; set; }
+        public bool CanBeNull { get; set; } = true;
         public string DbType { get; set; }
     }
 }
@@ -55,34 +43,24 @@ namespace System.Data.Linq
         private readonly List<Type> tableTypes = new List<Type>();
         private readonly List<object> inserts = new List<object>();
         private readonly List<object> deletes = new List<object>();
-        private readonly Dictionary<Type, Dictionary<object, object>> identities = new Dictionary<Type, Dictionary<object, object>>();
+        private readonly Dictionary<(Type, object), object> identities = new Dictionary<(Type, object), object>();
         private readonly Dictionary<object, object[]> originals = new Dictionary<object, object[]>(ReferenceEqualityComparer.Instance);
 
         public DataContext(string fileOrConnection)
         {
-            const string dataSource = "Data Source=";
-            var file = fileOrConnection.StartsWith(dataSource, StringComparison.OrdinalIgnoreCase)
-                ? fileOrConnection.Substring(dataSource.Length).Split(';')[0]
-                : fileOrConnection;
-            const string isostore = "isostore:/";
-            if (file.StartsWith(isostore, StringComparison.OrdinalIgnoreCase))
-                file = Path.Combine(AppContext.BaseDirectory, "isostore", file.Substring(isostore.Length));
+            var file = fileOrConnection.Replace("Data Source=", "").Split(';')[0];
+            if (file.StartsWith("isostore:/"))
+                file = Path.Combine(AppContext.BaseDirectory, "isostore", file.Substring("isostore:/".Length));
             databaseFile = file;
 
-            foreach (var field in GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            foreach (var field in GetType().GetFields().Where(f => f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(Table<>)))
             {
-                if (!field.FieldType.IsGenericType || field.FieldType.GetGenericTypeDefinition() != typeof(Table<>))
-                    continue;
                 tableTypes.Add(field.FieldType.GetGenericArguments()[0]);
-                field.SetValue(this, Activator.CreateInstance(field.FieldType,
-                    BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { this }, null));
+                field.SetValue(this, Activator.CreateInstance(field.FieldType, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { this }, null));
             }
         }
 
-        public bool DatabaseExists()
-        {
-            return File.Exists(databaseFile);
-        }
+        public bool DatabaseExists() => File.Exists(databaseFile);
 
         public void CreateDatabase()
         {
@@ -91,10 +69,8 @@ namespace System.Data.Linq
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(databaseFile)));
             File.Create(databaseFile).Dispose();
             using (var connection = Open())
-            {
                 foreach (var type in tableTypes)
-                    Execute(connection, MetaTable.For(type).CreateSql());
-            }
+                    Execute(connection, CreateTableSql(type));
         }
 
         public void DeleteDatabase()
@@ -113,61 +89,42 @@ namespace System.Data.Linq
             {
                 foreach (var entity in inserts)
                 {
-                    var table = MetaTable.For(entity.GetType());
-                    var columns = table.Columns.Where(c => !c.Attribute.IsDbGenerated).ToList();
-                    var command = connection.CreateCommand();
-                    command.CommandText = String.Format("INSERT INTO [{0}] ({1}) VALUES ({2})", table.Name,
-                        String.Join(", ", columns.Select(c => "[" + c.Name + "]")),
-                        String.Join(", ", columns.Select((c, i) => "@p" + i)));
-                    for (int i = 0; i < columns.Count; i++)
-                        command.Parameters.AddWithValue("@p" + i, columns[i].ToDb(entity));
-                    command.ExecuteNonQuery();
-                    if (table.Key.Attribute.IsDbGenerated)
-                    {
-                        command = connection.CreateCommand();
-                        command.CommandText = "SELECT last_insert_rowid()";
-                        table.Key.FromDb(entity, command.ExecuteScalar());
-                    }
-                    Track(table, entity);
+                    var columns = Columns(entity.GetType()).Where(c => !Attribute(c).IsDbGenerated).ToList();
+                    Execute(connection, String.Format("INSERT INTO [{0}] ({1}) VALUES ({2})", entity.GetType().Name,
+                        String.Join(", ", columns.Select(c => "[" + c.Name + "]")), String.Join(", ", columns.Select((c, i) => "@p" + i))),
+                        columns.Select(c => ToDb(c, entity)).ToArray());
+                    var key = Key(entity.GetType());
+                    if (Attribute(key).IsDbGenerated)
+                        key.SetValue(entity, FromDb(key, Execute(connection, "SELECT last_insert_rowid()")));
+                    Track(entity);
                 }
 
                 foreach (var pair in originals.ToList())
                 {
-                    var table = MetaTable.For(pair.Key.GetType());
-                    var current = table.Snapshot(pair.Key);
+                    var current = Snapshot(pair.Key);
                     if (current.SequenceEqual(pair.Value))
                         continue;
-                    var command = connection.CreateCommand();
-                    command.CommandText = String.Format("UPDATE [{0}] SET {1} WHERE [{2}] = @key", table.Name,
-                        String.Join(", ", table.Columns.Select((c, i) => "[" + c.Name + "] = @p" + i)), table.Key.Name);
-                    for (int i = 0; i < table.Columns.Count; i++)
-                        command.Parameters.AddWithValue("@p" + i, current[i]);
-                    command.Parameters.AddWithValue("@key", pair.Value[table.Columns.IndexOf(table.Key)]);
-                    command.ExecuteNonQuery();
+                    var columns = Columns(pair.Key.GetType());
+                    Execute(connection, String.Format("UPDATE [{0}] SET {1} WHERE [{2}] = @p{3}", pair.Key.GetType().Name,
+                        String.Join(", ", columns.Select((c, i) => "[" + c.Name + "] = @p" + i)), Key(pair.Key.GetType()).Name, columns.Length),
+                        current.Append(pair.Value[Array.IndexOf(columns, Key(pair.Key.GetType()))]).ToArray());
                     originals[pair.Key] = current;
                 }
 
                 foreach (var entity in deletes)
                 {
-                    var table = MetaTable.For(entity.GetType());
-                    var command = connection.CreateCommand();
-                    command.CommandText = String.Format("DELETE FROM [{0}] WHERE [{1}] = @key", table.Name, table.Key.Name);
-                    command.Parameters.AddWithValue("@key", table.Key.ToDb(entity));
-                    command.ExecuteNonQuery();
-                    Identities(table.Type).Remove(table.Key.Property.GetValue(entity));
+                    var key = Key(entity.GetType());
+                    Execute(connection, String.Format("DELETE FROM [{0}] WHERE [{1}] = @p0", entity.GetType().Name, key.Name), ToDb(key, entity));
+                    identities.Remove((entity.GetType(), key.GetValue(entity)));
                     originals.Remove(entity);
                 }
-
                 transaction.Commit();
             }
             inserts.Clear();
             deletes.Clear();
         }
 
-        internal void InsertOnSubmit(object entity)
-        {
-            inserts.Add(entity);
-        }
+        internal void InsertOnSubmit(object entity) => inserts.Add(entity);
 
         internal void DeleteOnSubmit(object entity)
         {
@@ -178,43 +135,27 @@ namespace System.Data.Linq
 
         internal List<T> Load<T>()
         {
-            var table = MetaTable.For(typeof(T));
+            var columns = Columns(typeof(T));
+            var keyIndex = Array.IndexOf(columns, Key(typeof(T)));
             var rows = new List<T>();
             using (var connection = Open())
             {
                 var command = connection.CreateCommand();
-                command.CommandText = String.Format("SELECT {0} FROM [{1}]",
-                    String.Join(", ", table.Columns.Select(c => "[" + c.Name + "]")), table.Name);
+                command.CommandText = String.Format("SELECT {0} FROM [{1}]", String.Join(", ", columns.Select(c => "[" + c.Name + "]")), typeof(T).Name);
                 using (var reader = command.ExecuteReader())
-                {
                     while (reader.Read())
                     {
-                        var key = table.Key.Convert(reader.GetValue(table.Columns.IndexOf(table.Key)));
-                        object entity;
-                        if (!Identities(table.Type).TryGetValue(key, out entity))
+                        if (!identities.TryGetValue((typeof(T), FromDb(columns[keyIndex], reader.GetValue(keyIndex))), out var entity))
                         {
-                            entity = Activator.CreateInstance(table.Type);
-                            for (int i = 0; i < table.Columns.Count; i++)
-                                table.Columns[i].FromDb(entity, reader.GetValue(i));
-                            Track(table, entity);
+                            entity = Activator.CreateInstance<T>();
+                            for (int i = 0; i < columns.Length; i++)
+                                columns[i].SetValue(entity, FromDb(columns[i], reader.GetValue(i)));
+                            Track(entity);
                         }
                         rows.Add((T)entity);
                     }
-                }
             }
             return rows;
-        }
-
-        internal void CreateTable(Type type, SqliteConnection connection)
-        {
-            Execute(connection, MetaTable.For(type).CreateSql());
-        }
-
-        internal void AddColumn(Type type, string columnName, SqliteConnection connection)
-        {
-            var table = MetaTable.For(type);
-            var column = table.Columns.First(c => c.Name == columnName);
-            Execute(connection, String.Format("ALTER TABLE [{0}] ADD COLUMN {1}", table.Name, column.Definition()));
         }
 
         internal SqliteConnection Open()
@@ -226,28 +167,57 @@ namespace System.Data.Linq
             return connection;
         }
 
-        private static void Execute(SqliteConnection connection, string sql)
+        internal static object Execute(SqliteConnection connection, string sql, params object[] values)
         {
             var command = connection.CreateCommand();
             command.CommandText = sql;
-            command.ExecuteNonQuery();
+            for (int i = 0; i < values.Length; i++)
+                command.Parameters.AddWithValue("@p" + i, values[i]);
+            return command.ExecuteScalar();
         }
 
-        private void Track(MetaTable table, object entity)
+        internal static string CreateTableSql(Type type) =>
+            String.Format("CREATE TABLE [{0}] ({1})", type.Name, String.Join(", ", Columns(type).Select(ColumnSql)));
+
+        internal static string ColumnSql(PropertyInfo column)
         {
-            Identities(table.Type)[table.Key.Property.GetValue(entity)] = entity;
-            originals[entity] = table.Snapshot(entity);
+            var type = column.PropertyType;
+            var sql = "[" + column.Name + "] " + (type == typeof(double) ? "REAL" : type == typeof(string) || type == typeof(DateTime) ? "TEXT" : "INTEGER");
+            if (Attribute(column).IsPrimaryKey)
+                sql += Attribute(column).IsDbGenerated ? " PRIMARY KEY AUTOINCREMENT" : " PRIMARY KEY";
+            return sql;
         }
 
-        private Dictionary<object, object> Identities(Type type)
+        internal static PropertyInfo[] Columns(Type type) => type.GetProperties().Where(p => Attribute(p) != null).ToArray();
+
+        private static ColumnAttribute Attribute(PropertyInfo property) => property.GetCustomAttribute<ColumnAttribute>();
+
+        private static PropertyInfo Key(Type type) => Columns(type).First(c => Attribute(c).IsPrimaryKey);
+
+        private void Track(object entity)
         {
-            Dictionary<object, object> map;
-            if (!identities.TryGetValue(type, out map))
-            {
-                map = new Dictionary<object, object>();
-                identities.Add(type, map);
-            }
-            return map;
+            identities[(entity.GetType(), Key(entity.GetType()).GetValue(entity))] = entity;
+            originals[entity] = Snapshot(entity);
+        }
+
+        private static object[] Snapshot(object entity) => Columns(entity.GetType()).Select(c => ToDb(c, entity)).ToArray();
+
+        private static object ToDb(PropertyInfo column, object entity)
+        {
+            var value = column.GetValue(entity);
+            if (value is DateTime time)
+                return time.ToString("o", CultureInfo.InvariantCulture);
+            return value is Enum ? Convert.ToInt64(value) : value ?? DBNull.Value;
+        }
+
+        private static object FromDb(PropertyInfo column, object value)
+        {
+            var type = column.PropertyType;
+            if (value is DBNull)
+                return null;
+            if (type == typeof(DateTime))
+                return DateTime.Parse((string)value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+            return type.IsEnum ? Enum.ToObject(type, value) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
     }
 
@@ -262,15 +232,9 @@ namespace System.Data.Linq
             query = new EnumerableQuery<T>(Rows());
         }
 
-        public void InsertOnSubmit(T entity)
-        {
-            context.InsertOnSubmit(entity);
-        }
+        public void InsertOnSubmit(T entity) => context.InsertOnSubmit(entity);
 
-        public void DeleteOnSubmit(T entity)
-        {
-            context.DeleteOnSubmit(entity);
-        }
+        public void DeleteOnSubmit(T entity) => context.DeleteOnSubmit(entity);
 
         public void DeleteAllOnSubmit<TSubEntity>(IEnumerable<TSubEntity> entities) where TSubEntity : T
         {
@@ -278,141 +242,20 @@ namespace System.Data.Linq
                 context.DeleteOnSubmit(entity);
         }
 
-        public IEnumerator<T> GetEnumerator()
-        {
-            return context.Load<T>().GetEnumerator();
-        }
+        public IEnumerator<T> GetEnumerator() => context.Load<T>().GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public Type ElementType => typeof(T);
+
+        public Expression Expression => query.Expression;
+
+        public IQueryProvider Provider => query.Provider;
 
         private IEnumerable<T> Rows()
         {
             foreach (var row in context.Load<T>())
                 yield return row;
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
-        public Type ElementType
-        {
-            get { return typeof(T); }
-        }
-
-        public Expression Expression
-        {
-            get { return query.Expression; }
-        }
-
-        public IQueryProvider Provider
-        {
-            get { return query.Provider; }
-        }
-    }
-
-    internal sealed class MetaTable
-    {
-        private static readonly Dictionary<Type, MetaTable> tables = new Dictionary<Type, MetaTable>();
-
-        public readonly Type Type;
-        public readonly string Name;
-        public readonly List<MetaColumn> Columns;
-        public readonly MetaColumn Key;
-
-        private MetaTable(Type type)
-        {
-            Type = type;
-            Name = type.Name;
-            Columns = type.GetProperties()
-                .Where(p => p.GetCustomAttribute<ColumnAttribute>() != null)
-                .Select(p => new MetaColumn(p, p.GetCustomAttribute<ColumnAttribute>()))
-                .ToList();
-            Key = Columns.First(c => c.Attribute.IsPrimaryKey);
-        }
-
-        public static MetaTable For(Type type)
-        {
-            lock (tables)
-            {
-                MetaTable table;
-                if (!tables.TryGetValue(type, out table))
-                {
-                    table = new MetaTable(type);
-                    tables.Add(type, table);
-                }
-                return table;
-            }
-        }
-
-        public string CreateSql()
-        {
-            return String.Format("CREATE TABLE [{0}] ({1})", Name, String.Join(", ", Columns.Select(c => c.Definition())));
-        }
-
-        public object[] Snapshot(object entity)
-        {
-            return Columns.Select(c => c.ToDb(entity)).ToArray();
-        }
-    }
-
-    internal sealed class MetaColumn
-    {
-        public readonly PropertyInfo Property;
-        public readonly ColumnAttribute Attribute;
-
-        public MetaColumn(PropertyInfo property, ColumnAttribute attribute)
-        {
-            Property = property;
-            Attribute = attribute;
-        }
-
-        public string Name
-        {
-            get { return Property.Name; }
-        }
-
-        public string Definition()
-        {
-            var type = Nullable.GetUnderlyingType(Property.PropertyType) ?? Property.PropertyType;
-            string sqlType;
-            if (type == typeof(double) || type == typeof(float) || type == typeof(decimal))
-                sqlType = "REAL";
-            else if (type == typeof(string) || type == typeof(DateTime))
-                sqlType = "TEXT";
-            else
-                sqlType = "INTEGER";
-            if (Attribute.IsPrimaryKey)
-                sqlType += Attribute.IsDbGenerated ? " PRIMARY KEY AUTOINCREMENT" : " PRIMARY KEY";
-            return "[" + Name + "] " + sqlType;
-        }
-
-        public object ToDb(object entity)
-        {
-            var value = Property.GetValue(entity);
-            if (value == null)
-                return DBNull.Value;
-            if (value is DateTime)
-                return ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
-            if (value is Enum)
-                return System.Convert.ToInt64(value);
-            return value;
-        }
-
-        public void FromDb(object entity, object value)
-        {
-            Property.SetValue(entity, Convert(value));
-        }
-
-        public object Convert(object value)
-        {
-            var type = Nullable.GetUnderlyingType(Property.PropertyType) ?? Property.PropertyType;
-            if (value == null || value is DBNull)
-                return null;
-            if (type == typeof(DateTime))
-                return DateTime.Parse((string)value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
-            if (type.IsEnum)
-                return Enum.ToObject(type, System.Convert.ToInt64(value));
-            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
     }
 }
@@ -422,22 +265,14 @@ namespace Microsoft.Phone.Data.Linq
     public sealed class DatabaseSchemaUpdater
     {
         private readonly DataContext context;
-        private readonly List<Action<SqliteConnection>> changes = new List<Action<SqliteConnection>>();
+        private readonly List<string> changes = new List<string>();
 
-        internal DatabaseSchemaUpdater(DataContext context)
-        {
-            this.context = context;
-        }
+        internal DatabaseSchemaUpdater(DataContext context) => this.context = context;
 
-        public void AddTable<T>()
-        {
-            changes.Add(connection => context.CreateTable(typeof(T), connection));
-        }
+        public void AddTable<T>() => changes.Add(DataContext.CreateTableSql(typeof(T)));
 
-        public void AddColumn<T>(string columnPropertyName)
-        {
-            changes.Add(connection => context.AddColumn(typeof(T), columnPropertyName, connection));
-        }
+        public void AddColumn<T>(string columnPropertyName) =>
+            changes.Add(String.Format("ALTER TABLE [{0}] ADD COLUMN {1}", typeof(T).Name, DataContext.ColumnSql(typeof(T).GetProperty(columnPropertyName))));
 
         public void Execute()
         {
@@ -445,7 +280,7 @@ namespace Microsoft.Phone.Data.Linq
             using (var transaction = connection.BeginTransaction())
             {
                 foreach (var change in changes)
-                    change(connection);
+                    DataContext.Execute(connection, change);
                 transaction.Commit();
             }
         }
@@ -453,9 +288,6 @@ namespace Microsoft.Phone.Data.Linq
 
     public static class Extensions
     {
-        public static DatabaseSchemaUpdater CreateDatabaseSchemaUpdater(this DataContext context)
-        {
-            return new DatabaseSchemaUpdater(context);
-        }
+        public static DatabaseSchemaUpdater CreateDatabaseSchemaUpdater(this DataContext context) => new DatabaseSchemaUpdater(context);
     }
 }

@@ -7,30 +7,14 @@ using System.Collections.Generic;
 
 namespace System.Windows
 {
-    public enum MessageBoxButton
-    {
-        OK,
-        OKCancel
-    }
+    public enum MessageBoxButton { OK, OKCancel }
 
-    public enum MessageBoxResult
-    {
-        None,
-        OK,
-        Cancel
-    }
+    public enum MessageBoxResult { None, OK, Cancel }
 
     public static class MessageBox
     {
-        static MessageBox()
-        {
-            UserChoice = MessageBoxResult.OK;
-        }
-
-        /// <summary>
-        /// What the user answers to the next dialogs.
-        /// </summary>
-        public static MessageBoxResult UserChoice { get; set; }
+        // What the user answers to the next dialogs
+        public static MessageBoxResult UserChoice { get; set; } = MessageBoxResult.OK;
 
         public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
         {

@@ -13,12 +13,9 @@ namespace Microsoft.Devices.Sensors
 
     public class SensorReadingEventArgs<T> : EventArgs
     {
-        public SensorReadingEventArgs(T sensorReading)
-        {
-            SensorReading = sensorReading;
-        }
+        public SensorReadingEventArgs(T sensorReading) => SensorReading = sensorReading;
 
-        public T SensorReading { get; private set; }
+        public T SensorReading { get; }
     }
 
     public class Compass
@@ -26,47 +23,34 @@ namespace Microsoft.Devices.Sensors
         private static readonly List<Compass> started = new List<Compass>();
 
         public static bool IsSupported { get; set; }
-
         public bool IsDataValid { get; private set; }
-
         public CompassReading CurrentValue { get; private set; }
-
         public event EventHandler<SensorReadingEventArgs<CompassReading>> CurrentValueChanged;
 
         public void Start()
         {
             lock (started)
-            {
                 if (!started.Contains(this))
                     started.Add(this);
-            }
         }
 
         public void Stop()
         {
             lock (started)
-            {
                 started.Remove(this);
-            }
         }
 
-        /// <summary>
-        /// The device reports a heading, in degrees clockwise from true north, to every started compass.
-        /// </summary>
+        // The device reports a heading, in degrees clockwise from true north, to every started compass
         public static void ReportHeading(double trueHeading)
         {
             List<Compass> compasses;
             lock (started)
-            {
                 compasses = new List<Compass>(started);
-            }
             foreach (var compass in compasses)
             {
                 compass.CurrentValue = new CompassReading { TrueHeading = trueHeading };
                 compass.IsDataValid = true;
-                var handler = compass.CurrentValueChanged;
-                if (handler != null)
-                    handler(compass, new SensorReadingEventArgs<CompassReading>(compass.CurrentValue));
+                compass.CurrentValueChanged?.Invoke(compass, new SensorReadingEventArgs<CompassReading>(compass.CurrentValue));
             }
         }
     }

@@ -10,9 +10,7 @@ using Xunit;
 
 namespace Radar.Tests
 {
-    /// <summary>
-    /// Does the phone's part for the engine, as App and the radar page do.
-    /// </summary>
+    // Does the phone's part for the engine, as App and the radar page do.
     internal static class Launch
     {
         public static void Start()
@@ -24,9 +22,7 @@ namespace Radar.Tests
             RadarTracker.Current.ToString();
         }
 
-        /// <summary>
-        /// The location device reports a fix; the radar page then asks the engine for its state.
-        /// </summary>
+        // The location device reports a fix; the radar page then asks the engine for its state.
         public static void Fix(GeoCoordinate location, double accuracy)
         {
             GeoCoordinateWatcher.ReportStatus(GeoPositionStatus.Ready);
@@ -35,9 +31,7 @@ namespace Radar.Tests
             RadarSensors.Current.Update();
         }
 
-        /// <summary>
-        /// The radar page's timer reading location and course.
-        /// </summary>
+        // The radar page's timer reading location and course.
         public static double Poll(TimeSpan time)
         {
             double course = 0;
@@ -51,9 +45,7 @@ namespace Radar.Tests
             return course;
         }
 
-        /// <summary>
-        /// A point the given metres north and east of another.
-        /// </summary>
+        // A point the given metres north and east of another.
         public static GeoCoordinate Offset(GeoCoordinate from, double north, double east)
         {
             const double metresPerDegree = 111195.0;
@@ -61,9 +53,7 @@ namespace Radar.Tests
                 from.Longitude + east / (metresPerDegree * Math.Cos(from.Latitude * Math.PI / 180)));
         }
 
-        /// <summary>
-        /// Forgets the loaded settings, as a new start of the app does.
-        /// </summary>
+        // Forgets the loaded settings, as a new start of the app does.
         public static void RestartSettings()
         {
             typeof(AppSettings).GetField("current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
