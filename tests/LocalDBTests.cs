@@ -22,6 +22,7 @@ namespace Radar.Tests
             var database = LocalDBDataContext.Current;
             if (database.DatabaseExists())
                 database.DeleteDatabase();
+            Directory.CreateDirectory(Path.GetDirectoryName(DatabaseFile));
             using (var connection = new SqliteConnection("Data Source=" + DatabaseFile + ";Pooling=False"))
             {
                 connection.Open();
