@@ -24,12 +24,15 @@ internal static class Program
         AppSettings.Current.StartCount += 1;
         AppSettings.Current.Save();
         new LocalizedStrings().SetLanguage(AppSettings.Current.Language);
+        BugReporter.CheckForPreviousException();
         LocalDBDataContext.Current.UpdateDataBase();
         RadarSensors.Current.CompassMode = AppSettings.Current.UseCompassSetting
                                                ? RadarSensors.CompassType.Physical
                                                : RadarSensors.CompassType.Directional;
         RadarSensors.Current.Start(AppSettings.Current.EnableLocationServices, AppSettings.Current.UseCompassSetting);
         var tracker = RadarTracker.Current;
+        var sounds = new Sounds();
+        RadarSensors.Current.StateChanged += (sender, e) => sounds.Play(Sounds.Notification);
         GeoCoordinateWatcher.ReportStatus(GeoPositionStatus.Initializing);
         RadarSensors.Current.Update();
         Console.WriteLine("start {0}: {1}", AppSettings.Current.StartCount, RadarSensors.Current.CurrentState);

@@ -1,7 +1,7 @@
 // Stand-ins for the phone's dialogs, mail app and device properties (System.Windows.MessageBox,
 // Microsoft.Phone.Tasks.EmailComposeTask, Microsoft.Phone.Info.DeviceExtendedProperties on Windows Phone 8).
-// MessageBox answers the choice its caller set (the user's, in a test); EmailComposeTask.Show hands the
-// message on to EmailComposeTask.Shown, where the host reads it.
+// MessageBox answers the choice its caller set (the user's, in a test); EmailComposeTask.Show prints the
+// message and hands it on to EmailComposeTask.Shown, where the host reads it.
 using System;
 using System.Collections.Generic;
 
@@ -38,6 +38,7 @@ namespace Microsoft.Phone.Tasks
 
         public void Show()
         {
+            Console.WriteLine("[mail to {0}] {1}\n{2}", To, Subject, Body);
             Shown.Add(this);
         }
     }

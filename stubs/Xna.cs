@@ -1,6 +1,6 @@
 // Stand-ins for the phone's audio device (Microsoft.Xna.Framework on Windows Phone 8).
 // TitleContainer opens the app's content files beside the program; SoundEffect reads a WAV stream,
-// and Play hands it on to SoundEffect.Played, where the host reads what was played.
+// and Play prints a line and hands it on to SoundEffect.Played, where the host reads what was played.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,6 +46,7 @@ namespace Microsoft.Xna.Framework.Audio
             lock (Played)
             {
                 Played.Add(this);
+                Console.WriteLine("[sound]");
             }
             return true;
         }

@@ -17,3 +17,4 @@ using System.Runtime.InteropServices;
 [assembly: AssemblyFileVersion("1.0.0.0")]
 [assembly: NeutralResourcesLanguage("ru-RU")]
 [assembly: InternalsVisibleTo("Radar.Tests")]
+[assembly: InternalsVisibleTo("Radar.Example")]
