@@ -88,7 +88,8 @@ namespace Radar
                             Body = previousError
                         };
 
-                        SafeDeleteFile(IsolatedStorageFile.GetUserStoreForApplication());
+                        using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                            SafeDeleteFile(store);
                         emailTask.Show();
                     }
                 }
@@ -96,7 +97,8 @@ namespace Radar
             }
             finally
             {
-                SafeDeleteFile(IsolatedStorageFile.GetUserStoreForApplication());
+                using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                    SafeDeleteFile(store);
             }
         }
 

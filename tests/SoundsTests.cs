@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Microsoft.Xna.Framework.Audio;
 using Radar.Properties;
 using Xunit;
@@ -21,6 +23,9 @@ namespace Radar.Tests
             sounds.Play(Sounds.Notification);
             Assert.Equal(2, SoundEffect.Played.Count);
             Assert.Same(SoundEffect.Played[0], SoundEffect.Played[1]);
+
+            // The loaded sound's file is closed again
+            File.Open(Path.Combine(AppContext.BaseDirectory, Sounds.Notification), FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
         }
     }
 }

@@ -17,9 +17,11 @@ namespace Radar
             if (!AppSettings.Current.EnableSounds) return;
             if (!path2sound.ContainsKey(path))
             {
-                var stream = TitleContainer.OpenStream(path);
-                var sound = SoundEffect.FromStream(stream);
-                path2sound.Add(path, sound);
+                using (var stream = TitleContainer.OpenStream(path))
+                {
+                    var sound = SoundEffect.FromStream(stream);
+                    path2sound.Add(path, sound);
+                }
                 FrameworkDispatcher.Update();
             }
             path2sound[path].Play();

@@ -113,6 +113,7 @@ namespace Radar
                         if (_compass != null)
                         {
                             _compass.CurrentValueChanged -= CompassCurrentValueChanged;
+                            _compass.Stop();
                             _compass = null;
                         }
                         break;
@@ -589,9 +590,12 @@ namespace Radar
             if (Compass != null && startCompass)
                 Compass.Start();
 
-            _points.Clear();
-            if (CurrentPosition != null)
-                FillPoints(CurrentPosition);
+            lock (_points)
+            {
+                _points.Clear();
+                if (CurrentPosition != null)
+                    FillPoints(CurrentPosition);
+            }
         }
 
         public void Stop(bool stopGps = true, bool stopCompass = true)
