@@ -89,10 +89,11 @@ namespace Radar
                                     long elapsedTicks = (DateTime.Now - target.SetTime).Ticks;
                                     if (elapsedTicks >= 0)
                                     {
-                                        target.Description = String.Format("{0} / {1}",
+                                        target.Description = String.Format("{0} / {1:00}:{2}",
                                                                             target.DistanceStr,
+                                                                            elapsedTicks / TimeSpan.TicksPerHour,
                                                                             new DateTime(elapsedTicks).
-                                                                                ToString("HH:mm:ss"));
+                                                                                ToString("mm:ss"));
                                     }
                                 }
                                 else
@@ -190,6 +191,7 @@ namespace Radar
 
             targets = new ObservableCollection<RadarTarget>();
 
+            RadarSensors.Current.PropertyChanged -= RadarSensors_PropertyChanged;
             RadarSensors.Current.PropertyChanged += RadarSensors_PropertyChanged;
 
             TargetManagementControl.Targets = targets;
@@ -199,6 +201,7 @@ namespace Radar
 
             foreach (RadarTarget target in LocalDBDataContext.Current.RadarTargets)
             {
+                target.PropertyChanged -= radarTarget_PropertyChanged;
                 target.PropertyChanged += radarTarget_PropertyChanged;
                 targets.Add(target);
             }

@@ -43,6 +43,7 @@ namespace Radar.UserControls
             {
                 switch (RadarSensors.Current.CurrentState)
                 {
+                    case RadarSensors.State.Unknown:
                     case RadarSensors.State.Disabled:
                         MessageBox.Show(StringsResource.Message_GPSOnYourPhoneIsTurnedOff, StringsResource.MessageHeader_GPSIsDisabled, MessageBoxButton.OK);
                         return;

@@ -13,7 +13,7 @@ namespace Radar.Utils
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (int)value == 1;
+            return (double)value == 1;
         }
     }
 }

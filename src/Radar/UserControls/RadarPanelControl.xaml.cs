@@ -103,7 +103,8 @@ namespace Radar.UserControls
 
         private void TargetsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            UpdateARTargets(e.OldItems.OfType<RadarTarget>().ToList(), e.NewItems.OfType<RadarTarget>().ToList());
+            UpdateARTargets(e.OldItems != null ? e.OldItems.OfType<RadarTarget>().ToList() : null,
+                            e.NewItems != null ? e.NewItems.OfType<RadarTarget>().ToList() : null);
         }
 
         private void UpdateARTargets(ICollection<RadarTarget> oldTargets, ICollection<RadarTarget> newTargets)
@@ -112,7 +113,7 @@ namespace Radar.UserControls
             {
                 foreach (var t in oldTargets)
                 {
-                    ARDisplay.ARItems.Remove(ARDisplay.ARItems.First(item => item.Content == t));
+                    ARDisplay.ARItems.Remove(ARDisplay.ARItems.FirstOrDefault(item => item.Content == t));
                 }
             }
             if (newTargets != null && newTargets.Count > 0)
@@ -374,14 +375,14 @@ namespace Radar.UserControls
                                 {
                                     if (d2 > RadarRadiusInMeters)
                                     {
-                                        prAbsX = pointX + OuterRadius;
-                                        prAbsY = pointY + OuterRadius;
+                                        prAbsX = pointX;
+                                        prAbsY = pointY;
                                         prAbsChanged = true;
                                     }
                                     else
                                     {
-                                        x = pointX + OuterRadius;
-                                        y = pointY + OuterRadius;
+                                        x = pointX;
+                                        y = pointY;
                                     }
 
                                     edgePoint = true;
@@ -464,9 +465,12 @@ namespace Radar.UserControls
                         var color = point1.longDistance || point2.longDistance
                                         ? Color.FromArgb((byte) 120, point1.color.R, point1.color.G, point1.color.B)
                                         : point1.color;
-                        bmp.FillPolygon(new[] {x11, y11, x21, y21, x22, y22, x12, y12, x11, y11}, color);
-                        bmp.DrawLineAa(x11, y11, x21, y21, color);
-                        bmp.DrawLineAa(x12, y12, x22, y22, color);
+                        if (distance > 0)
+                        {
+                            bmp.FillPolygon(new[] {x11, y11, x21, y21, x22, y22, x12, y12, x11, y11}, color);
+                            bmp.DrawLineAa(x11, y11, x21, y21, color);
+                            bmp.DrawLineAa(x12, y12, x22, y22, color);
+                        }
 
 
                         //coloredPoints
@@ -624,6 +628,8 @@ namespace Radar.UserControls
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
+            Targets.CollectionChanged -= TargetsOnCollectionChanged;
+            ARDisplay.ARItems.Clear();
             if (RadarSensors.IsCompassSupported)
             {
                 ARDisplay.StopServices();

@@ -41,7 +41,7 @@ namespace Radar.Utils
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value == Application.Current.Resources["PhoneAccentColor"];
+            return Equals(value, Application.Current.Resources["PhoneAccentColor"]);
         }
     }
 }
