@@ -109,8 +109,8 @@ namespace Radar
         {
             try
             {
-                var marketplaceDetailTask = new MarketplaceSearchTask { SearchTerms = "sylera" };
-                marketplaceDetailTask.Show();
+                var marketplaceSearchTask = new MarketplaceSearchTask { SearchTerms = "sylera" };
+                marketplaceSearchTask.Show();
             }
             catch { }
         }

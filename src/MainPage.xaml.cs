@@ -267,12 +267,12 @@ namespace Radar
         {
             try
             {
-                var emailComposeTask = new SmsComposeTask
+                var smsComposeTask = new SmsComposeTask
                                            {
                                                Body = GoogleUtils.GenerateLink(RadarSensors.Current.CurrentPosition.Location)
                                            };
 
-                emailComposeTask.Show();
+                smsComposeTask.Show();
             }
             catch
             {

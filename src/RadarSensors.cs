@@ -382,29 +382,29 @@ namespace Radar
         {
             double cource = _cource;
 
-            var geoCource = GetCurrentLocation();
+            var currentLocation = GetCurrentLocation();
 
             if (CompassMode == CompassType.Directional && !_isReturning && !IsPredicting)
             {
                 if (CurrentState != State.Normal)
                     return;
                 if (_collectedPoint == null)
-                    _collectedPoint = new GeoCoordinate(geoCource.Latitude, geoCource.Longitude);
+                    _collectedPoint = new GeoCoordinate(currentLocation.Latitude, currentLocation.Longitude);
                 else
                 {
                     if (!_isReturning && !IsPredicting)
                     {
-                        _collectedPoint.Latitude = WeightedAdd(_collectedPoint.Latitude, geoCource.Latitude, .01);
-                        _collectedPoint.Longitude = WeightedAdd(_collectedPoint.Longitude, geoCource.Longitude, .01);
+                        _collectedPoint.Latitude = WeightedAdd(_collectedPoint.Latitude, currentLocation.Latitude, .01);
+                        _collectedPoint.Longitude = WeightedAdd(_collectedPoint.Longitude, currentLocation.Longitude, .01);
                     }
                 }
 
                 var distanceBetweenLast = _collectedPoint.GetDistanceTo(_previousPoint ?? _collectedPoint);
-                var distance = _collectedPoint.GetDistanceTo(geoCource);
+                var distance = _collectedPoint.GetDistanceTo(currentLocation);
                 DebugString = string.Format("{0}{2}{1}", distanceBetweenLast, distance, Environment.NewLine);
 
                 if (!_isReturning && !IsPredicting && _previousPoint != null && distanceBetweenLast > .02 && distance > 1)
-                    cource = Utils.GpsUtils.VectorToCourse(_collectedPoint, geoCource);
+                    cource = Utils.GpsUtils.VectorToCourse(_collectedPoint, currentLocation);
 
                 _previousPoint = new GeoCoordinate(_collectedPoint.Latitude,_collectedPoint.Longitude);
             }
@@ -418,15 +418,15 @@ namespace Radar
 
             _cource = CoerceCource(_cource, cource);
 
-            var distance2 = .05*Math.Pow(Math.Abs(_cource - cource)/20, 2);
+            var valueWeight = .05*Math.Pow(Math.Abs(_cource - cource)/20, 2);
 
-            if (distance2 > 0.5)
-                distance2 = 0.5;
-            else if (distance2 < .035)
-                distance2 = .035;
+            if (valueWeight > 0.5)
+                valueWeight = 0.5;
+            else if (valueWeight < .035)
+                valueWeight = .035;
 
 
-            _cource = WeightedAdd(_cource, cource, distance2);
+            _cource = WeightedAdd(_cource, cource, valueWeight);
 
             if (Math.Abs(CoerceCource(_appliedCource, _cource) - _cource) > 2)
                 _appliedCource = _cource;
@@ -538,13 +538,13 @@ namespace Radar
 
         private GeoCoordinate GetCurrentGeoCoordinate(DateTime desiredTime)
         {
-            var root = _points.ToArray();
+            var points = _points.ToArray();
             var diffs = _points.Select(coordinate => new GeoCoordinate(coordinate.Location.Latitude, coordinate.Location.Longitude)).ToArray();
             for (int k = 1; k < _points.Count; k++)
             {
                 for (int i = 0; i < _points.Count - k; i++)
                 {
-                    var xj = root[i+k].Timestamp.LocalDateTime - root[i].Timestamp.LocalDateTime;
+                    var xj = points[i+k].Timestamp.LocalDateTime - points[i].Timestamp.LocalDateTime;
                     double j = xj.TotalMilliseconds;
                     diffs[i].Latitude = (diffs[i + 1].Latitude - diffs[i].Latitude) / j;
                     diffs[i].Longitude = (diffs[i + 1].Longitude - diffs[i].Longitude) / j;
@@ -555,12 +555,12 @@ namespace Radar
             var firstDiff = diffs.First();
 
             var curCoordinate = new GeoCoordinate(firstDiff.Latitude, firstDiff.Longitude);
-            for (int i = 1; i < root.Length; i++)
+            for (int i = 1; i < points.Length; i++)
             {
                 var l =
                     (desiredTime - firstCoordinate.Timestamp.LocalDateTime).TotalMilliseconds -
-                    (root[i].Timestamp.LocalDateTime -
-                    root.First().Timestamp.LocalDateTime).TotalMilliseconds;
+                    (points[i].Timestamp.LocalDateTime -
+                    points.First().Timestamp.LocalDateTime).TotalMilliseconds;
 
                 var lat = curCoordinate.Latitude * l + diffs[i].Latitude;
                 var lon = curCoordinate.Longitude * l + diffs[i].Longitude;

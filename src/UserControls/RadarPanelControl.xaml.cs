@@ -203,7 +203,7 @@ namespace Radar.UserControls
             double yAfterCircleInMeters;
             double x;
             double y;
-            Point besOffsetPoint;
+            Point labelPoint;
 
             foreach (var target in Targets)
             {
@@ -233,9 +233,9 @@ namespace Radar.UserControls
                         yAfterCircleInMeters = yAfterCircleInMeters + OuterRadius;
 
 
-                        besOffsetPoint = CourseTransform.Transform(new Point(xAfterCircleInMeters, yAfterCircleInMeters));
-                        xAfterCircleInMeters = besOffsetPoint.X;
-                        yAfterCircleInMeters = besOffsetPoint.Y;
+                        labelPoint = CourseTransform.Transform(new Point(xAfterCircleInMeters, yAfterCircleInMeters));
+                        xAfterCircleInMeters = labelPoint.X;
+                        yAfterCircleInMeters = labelPoint.Y;
 
                         xAfterCircleInMeters -= 20;
                         yAfterCircleInMeters -= 20;
@@ -257,10 +257,10 @@ namespace Radar.UserControls
                     if (!targetImages.ContainsKey(target.Name))
                     {
                         Icon.Source = new BitmapImage(new Uri(target.BigIconPath, UriKind.Relative));
-                        var bmj = new WriteableBitmap(TapArea, TapArea);
-                        bmj.Render(Icon, null);
-                        bmj.Invalidate();
-                        targetImages.Add(target.Name, bmj);
+                        var iconBitmap = new WriteableBitmap(TapArea, TapArea);
+                        iconBitmap.Render(Icon, null);
+                        iconBitmap.Invalidate();
+                        targetImages.Add(target.Name, iconBitmap);
                     }
                     var tbmp = targetImages[target.Name];
 
@@ -298,9 +298,9 @@ namespace Radar.UserControls
                 x = x + OuterRadius;
                 y = y + OuterRadius;
 
-                var point26 = CourseTransform.Transform(new Point(x, y));
-                x = point26.X;
-                y = point26.Y;
+                var transformedPoint = CourseTransform.Transform(new Point(x, y));
+                x = transformedPoint.X;
+                y = transformedPoint.Y;
 
                 var d = Location.GetDistanceTo(location);
                 var d2 = prLocation != null ? Location.GetDistanceTo(prLocation) : 0;
@@ -438,12 +438,12 @@ namespace Radar.UserControls
                 prAbsY = y;
             }
 
-            foreach (var paths in Paths)
+            foreach (var path in Paths)
             {
-                for (var i = 1; i < paths.Count; i++)
+                for (var i = 1; i < path.Count; i++)
                 {
-                    var point1 = paths[i - 1];
-                    var point2 = paths[i];
+                    var point1 = path[i - 1];
+                    var point2 = path[i];
                     if (point1.id + 1 == point2.id || ((point1.id == -1 && point2.id >= 0) || (point2.id == -1 && point2.id >= 0) || (point2.id == -2)))
                     {
                         var x1 = point1.x;
@@ -477,25 +477,25 @@ namespace Radar.UserControls
                         if (!coloredPointsImages.ContainsKey(point1.color))
                         {
                             var ellipse = new Ellipse {Width = 20, Height = 20, Fill = new SolidColorBrush(point1.color), StrokeThickness = 4, Stroke = BackColor, StrokeStartLineCap = PenLineCap.Round, StrokeEndLineCap = PenLineCap.Round};
-                            var bmj = new WriteableBitmap(20, 20);
-                            bmj.Render(ellipse, null);
-                            bmj.Invalidate();
-                            coloredPointsImages.Add(point1.color, bmj);
+                            var ellipseBitmap = new WriteableBitmap(20, 20);
+                            ellipseBitmap.Render(ellipse, null);
+                            ellipseBitmap.Invalidate();
+                            coloredPointsImages.Add(point1.color, ellipseBitmap);
                         }
-                        var kbmp = coloredPointsImages[point1.color];
+                        var pointBitmap = coloredPointsImages[point1.color];
                         if (RadarRadiusInMeters < 200 && !point1.edgePoint)
                         {
-                            bmp.Blit(new Rect(point1.x - 10, point1.y - 10, kbmp.PixelWidth, kbmp.PixelHeight),
-                                     kbmp,
-                                     new Rect(0, 0, kbmp.PixelWidth, kbmp.PixelHeight));
+                            bmp.Blit(new Rect(point1.x - 10, point1.y - 10, pointBitmap.PixelWidth, pointBitmap.PixelHeight),
+                                     pointBitmap,
+                                     new Rect(0, 0, pointBitmap.PixelWidth, pointBitmap.PixelHeight));
                         }
 
 
                         if (RadarRadiusInMeters < 200 && !point1.edgePoint)
                         {
-                            bmp.Blit(new Rect(point1.x - 10, point1.y - 10, kbmp.PixelWidth, kbmp.PixelHeight),
-                                     kbmp,
-                                     new Rect(0, 0, kbmp.PixelWidth, kbmp.PixelHeight));
+                            bmp.Blit(new Rect(point1.x - 10, point1.y - 10, pointBitmap.PixelWidth, pointBitmap.PixelHeight),
+                                     pointBitmap,
+                                     new Rect(0, 0, pointBitmap.PixelWidth, pointBitmap.PixelHeight));
                         }
                     }
                 }
