@@ -59,7 +59,6 @@ namespace Radar
         {
             try
             {
-                {
                 System.Action<RadarTarget> calculcate = null;
 
                 RadarSensors.Current.Update();
@@ -123,10 +122,8 @@ namespace Radar
                             };
                     }
 
-                    var del = calculcate;
                     System.Threading.Thread.Sleep(5);
-                    Dispatcher.BeginInvoke(del, radarTarget);
-                }
+                    Dispatcher.BeginInvoke(calculcate, radarTarget);
                 }
             }
             catch (Exception ex)

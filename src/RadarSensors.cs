@@ -365,7 +365,7 @@ namespace Radar
 
                 lock (_points)
                 {
-                    if (CurrentPosition != null && Math.Abs(e.Position.Location.GetDistanceTo(CurrentPosition.Location) - 0) < .1)
+                    if (CurrentPosition != null && Math.Abs(e.Position.Location.GetDistanceTo(CurrentPosition.Location)) < .1)
                         return;
 
                     this.UpdateLocation(e.Position);
@@ -544,10 +544,9 @@ namespace Radar
             {
                 for (int i = 0; i < _points.Count - k; i++)
                 {
-                    var xj = points[i+k].Timestamp.LocalDateTime - points[i].Timestamp.LocalDateTime;
-                    double j = xj.TotalMilliseconds;
-                    diffs[i].Latitude = (diffs[i + 1].Latitude - diffs[i].Latitude) / j;
-                    diffs[i].Longitude = (diffs[i + 1].Longitude - diffs[i].Longitude) / j;
+                    double interval = (points[i+k].Timestamp.LocalDateTime - points[i].Timestamp.LocalDateTime).TotalMilliseconds;
+                    diffs[i].Latitude = (diffs[i + 1].Latitude - diffs[i].Latitude) / interval;
+                    diffs[i].Longitude = (diffs[i + 1].Longitude - diffs[i].Longitude) / interval;
                 }
             }
             

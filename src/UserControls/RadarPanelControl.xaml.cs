@@ -309,11 +309,11 @@ namespace Radar.UserControls
                     Color color;
                     if (BackColor.Color == Colors.Black)
                     {
-                        color = Color.FromArgb((byte) 255, (byte) (AccentColor.Color.R + (255 - AccentColor.Color.R)*(1 - point.Temperature)), (byte) (AccentColor.Color.G + (255 - AccentColor.Color.G)*(1 - point.Temperature)), (byte) (AccentColor.Color.B + (255 - AccentColor.Color.B)*(1 - point.Temperature)));
+                        color = Color.FromArgb(255, (byte) (AccentColor.Color.R + (255 - AccentColor.Color.R)*(1 - point.Temperature)), (byte) (AccentColor.Color.G + (255 - AccentColor.Color.G)*(1 - point.Temperature)), (byte) (AccentColor.Color.B + (255 - AccentColor.Color.B)*(1 - point.Temperature)));
                     }
                     else
                     {
-                        color = Color.FromArgb((byte)255, (byte)(AccentColor.Color.R * point.Temperature), (byte)(AccentColor.Color.G * point.Temperature), (byte)(AccentColor.Color.B * point.Temperature));
+                        color = Color.FromArgb(255, (byte)(AccentColor.Color.R * point.Temperature), (byte)(AccentColor.Color.G * point.Temperature), (byte)(AccentColor.Color.B * point.Temperature));
                     }
                     bool prAbsChanged = false;
                     bool edgePoint = false;
@@ -463,7 +463,7 @@ namespace Radar.UserControls
                         var y12 = (int) (y1 - offsetByX*(x1 - x2)/distance);
                         var y22 = (int) (y2 - offsetByX*(x1 - x2)/distance);
                         var color = point1.longDistance || point2.longDistance
-                                        ? Color.FromArgb((byte) 120, point1.color.R, point1.color.G, point1.color.B)
+                                        ? Color.FromArgb(120, point1.color.R, point1.color.G, point1.color.B)
                                         : point1.color;
                         if (distance > 0)
                         {

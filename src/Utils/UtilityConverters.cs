@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using System.Windows.Media;
 using Radar.DataObjects;
 using Radar.Localization.Resources;
 using State = Radar.RadarSensors.State;
@@ -35,7 +34,7 @@ namespace Radar.Utils
             }
             else
             {
-                return (Color)Application.Current.Resources["PhoneAccentColor"];
+                return Application.Current.Resources["PhoneAccentColor"];
             }
         }
 
