@@ -149,14 +149,14 @@ namespace Radar.DataObjects
 
         private void SetSchemaVersion(int version)
         {
-            SetSetting("DB.SCHEMA.VERSION", version.ToString());
+            SetSetting(RadarSetting.DbSchemaVersionKey, version.ToString());
         }
 
         private int GetDBVersion()
         {
             try
             {
-                string version = GetSetting("DB.VERSION");
+                string version = GetSetting(RadarSetting.DbVersionKey);
 
                 if (version == null)
                     return 0;
@@ -173,7 +173,7 @@ namespace Radar.DataObjects
         {
             try
             {
-                string version = GetSetting("DB.SCHEMA.VERSION");
+                string version = GetSetting(RadarSetting.DbSchemaVersionKey);
 
                 if (version == null)
                     return 0;
@@ -188,7 +188,7 @@ namespace Radar.DataObjects
 
         private void SetDBVersion(int version)
         {
-            SetSetting("DB.VERSION", version.ToString());
+            SetSetting(RadarSetting.DbVersionKey, version.ToString());
         }
 
         private void SetSetting(string key, string value)

@@ -47,8 +47,8 @@ namespace Radar.UserControls
         private double InnerRadius { get { return InnerRadiusEllipse.ActualWidth/2; } }
         private double OuterRadius { get { return OuterRadiusEllipse.ActualWidth / 2; } }
 
-        private double RadarRadiusInMeters = 100;
-        private double ShowDistanceThresholdInMeters = 100;
+        private double RadarRadiusInMeters = DefaulRadiusMeters;
+        private double ShowDistanceThresholdInMeters = DefaulRadiusMeters;
         private readonly List<List<PathVertex>> Paths = new List<List<PathVertex>>();
 
         private RotateTransform CourseTransform
@@ -73,7 +73,7 @@ namespace Radar.UserControls
         private WriteableBitmap bmp;
         private TextBlock label;
 
-        private double prevRadius = 100;
+        private double prevRadius = DefaulRadiusMeters;
 
         private void RadarPanelControl_Loaded(object sender, RoutedEventArgs e)
         {
